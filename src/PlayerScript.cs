@@ -134,11 +134,8 @@ public class PlayerScript : MonoBehaviour {
 			// A closed door does nothing. Only an open one starts the room change.
 			if(other.GetComponent<DoorScript>().open)
 			{
-				// Disable input and increment for the non-logical aspects of the gameplay
+				// Disable input until the next room has faded in; newLevel counts the room
 				GameScript.inputAllowed = false;
-				// newLevel increments roomCounter again, so one door passage adds 2 to the count
-				// used to index maxEnemies.ROOMS and shown as the score.
-				gameScriptComponent.roomCounter++;
 				// Trigger for newLevel()
 				gameScriptComponent.newRoom = true;
 				// SFX
