@@ -33,11 +33,13 @@ public class AudioManager : MonoBehaviour
 
 	public void PauseBGM()
 	{
+		StopAllCoroutines();
 		StartCoroutine(SlowPitch());
 	}
 	
 	public void ResumeBGM()
 	{
+		StopAllCoroutines();
 		StartCoroutine(FastPitch());
 	}
 	

@@ -137,9 +137,9 @@ public class CEnemyMovement : MonoBehaviour
 
 	public void StopPatrolling()
 	{
-		// Cancels every active LeanTween and calls their completion callbacks, so m_bIsTweening is
-		// cleared for the next leg.
-		LeanTween.cancelAll(true);
+		// Cancels this enemy's active LeanTweens and calls their completion callbacks, so
+		// m_bIsTweening is cleared for the next leg.
+		LeanTween.cancel(gameObject, true);
 		m_bIsPatrolling = false;
 	}
 

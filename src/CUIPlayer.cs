@@ -53,7 +53,7 @@ public class CUIPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Undoes the dead tilt. It only acts while m_bIsDead is set.
+	/// Undoes the dead tilt and clears m_bIsDead. It only acts while m_bIsDead is set.
 	/// </summary>
 	public void Reset()
 	{
@@ -67,6 +67,7 @@ public class CUIPlayer : MonoBehaviour
 			{
 				LeanTween.rotateAround(gameObject, Vector3.forward, 90, 0.2f);
 			}
+			m_bIsDead = false;
 		}
 	}
 }

@@ -295,10 +295,10 @@ public class PlayerScript : MonoBehaviour {
 			}
 
 		}
-		else if(other.tag == "Enemy")
+		else if(other.tag == "Enemy" && !dead)
 		{
-			// Contact with an enemy kills this player. The end screen starts only if the partner
-			// is already dead.
+			// Contact with an enemy kills a living player. The end screen starts only if the
+			// partner is already dead.
 			dead = true;
 			// Corresponding deathCalled
 			anim.Play("PLAYERDIE");
@@ -336,13 +336,15 @@ public class PlayerScript : MonoBehaviour {
 		   other.tag == "ObstacleChild")
 		{
 			// Reverses this frame's step at double size, so the net move is one step back. For
-			// example, x = 0.1 becomes -0.2. This push is not clamped to the boundary.
+			// example, x = 0.1 becomes -0.2. This push is not clamped to the boundary. The step is
+			// then cleared, so a second overlap in the same frame pushes no more.
 			if(x !=0)
 				x *= -2;
 			if(y !=0)
 				y *= -2;
 			// Apply axis value assignments from above
 			transform.position += new Vector3 (x, y, 0f);	
+			x = 0; y = 0;
 
 
 

@@ -32,11 +32,11 @@ public static class LeanTween
 	public static LTDescr rotateAround(GameObject gameObject, Vector3 axis, float add, float time) =>
 		Add(new LTDescr { m_object = gameObject, m_axis = axis, m_degrees = add, m_seconds = time, m_turn = true });
 
-	// Stops every tween where it is; with callComplete, each one's completion is called.
-	public static void cancelAll(bool callComplete)
+	// Stops the object's tweens where they are; with callComplete, each one's completion is called.
+	public static void cancel(GameObject gameObject, bool callComplete)
 	{
-		var cancelled = s_tweens.ToList();
-		s_tweens.Clear();
+		var cancelled = s_tweens.Where(tween => tween.m_object == gameObject).ToList();
+		s_tweens.RemoveAll(cancelled.Contains);
 		if (callComplete)
 			foreach (var tween in cancelled)
 				tween.m_onComplete?.Invoke();

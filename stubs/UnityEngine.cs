@@ -166,6 +166,9 @@ namespace UnityEngine
 
 		// Runs the routine to its first yield now, then on from frame to frame.
 		public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
+
+		// Stops every routine that this behaviour started.
+		public void StopAllCoroutines() => Engine.s_routines.RemoveAll(entry => entry.owner == this);
 	}
 
 	public class WaitForSeconds
@@ -256,7 +259,7 @@ namespace UnityEngine
 	{
 		public static readonly List<string> Log = new List<string>();
 		static readonly Dictionary<int, Action> s_builds = new Dictionary<int, Action>();
-		static readonly List<(MonoBehaviour owner, IEnumerator routine, float at)> s_routines = new List<(MonoBehaviour, IEnumerator, float)>();
+		internal static readonly List<(MonoBehaviour owner, IEnumerator routine, float at)> s_routines = new List<(MonoBehaviour, IEnumerator, float)>();
 		static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
 		static float s_time;
 		internal static List<GameObject> s_scene = new List<GameObject>();
@@ -308,7 +311,8 @@ namespace UnityEngine
 			}
 			foreach (var entry in due)
 			{
-				s_routines.Remove(entry);
+				if (!s_routines.Remove(entry))
+					continue;
 				if (s_time + 1e-4f < entry.at)
 					s_routines.Add(entry);
 				else if (Live(entry.owner.gameObject))

@@ -156,6 +156,11 @@ public class GameTests
 		m_game.obstacleObjects[0].SetActive(true);
 		Game.Play("100 RightArrow");
 		Assert.InRange(m_p1.transform.position.x, 5.5f, 6.5f);
+		// Two obstacles overlapping the player in one frame push it back once, not through.
+		m_game.obstacleObjects[1].transform.position = new Vector3(7, 0.3f, 0);
+		m_game.obstacleObjects[1].SetActive(true);
+		Game.Play("100 RightArrow");
+		Assert.InRange(m_p1.transform.position.x, 5.5f, 6.5f);
 	}
 
 	[Fact]
@@ -231,6 +236,13 @@ public class GameTests
 		Assert.Contains("Player1 plays PLAYERDIE", Engine.Log);
 		Assert.Contains("sound KILLED_BY_ENEMY", Engine.Log);
 		Assert.Equal(90f, m_p1.m_ui.transform.rotation.eulerAngles.z, 1);
+		// An enemy touching a dead player does not kill it again.
+		m_game.enemyObjects[0].SetActive(true);
+		m_p1.transform.position = m_game.enemyObjects[0].transform.position;
+		Game.Play("1");
+		m_game.enemyObjects[0].SetActive(false);
+		Assert.Equal(1, Count("Player1 plays PLAYERDIE"));
+		Assert.Equal(90f, m_p1.m_ui.transform.rotation.eulerAngles.z, 1);
 		Die(m_p2);
 		Game.Play("60");
 		Assert.Null(GameObject.Find("HighScore"));
@@ -296,6 +308,13 @@ public class GameTests
 			Game.Play(leave ? "40 DownArrow" : "60");
 			Assert.Equal(!leave, m_p1.dead);
 			Assert.False(movement.m_bIsPatrolling);
+			// Another enemy starting a chase leaves this one's way back alone.
+			var other = m_game.enemyObjects[1];
+			other.SetActive(leave);
+			Game.Play("1");
+			m_p2.transform.position = other.transform.position + new Vector3(0, -3, 0);
+			Game.Play("1");
+			other.SetActive(false);
 			while (!movement.m_bIsPatrolling)
 				Game.Play("1");
 			Near(top, enemy.transform.position);
@@ -314,6 +333,12 @@ public class GameTests
 		Assert.Equal(0f, audio.m_bgm.pitch);
 		Game.Play("A");
 		Game.Play("110");
+		Assert.Equal(1f, audio.m_bgm.pitch);
+		// A during the slow-down brings the music back.
+		Game.Play("Space");
+		Game.Play("20");
+		Game.Play("A");
+		Game.Play("30");
 		Assert.Equal(1f, audio.m_bgm.pitch);
 		audio.PlayBGM(SFX.BGM_MENU);
 		Assert.Equal("music BGM_MENU", Engine.Log.Last());
@@ -336,6 +361,13 @@ public class GameTests
 		Game.Play("12");
 		Assert.Equal(90f, m_game.p1HP.transform.rotation.eulerAngles.z, 1);
 		Assert.Equal(-90f, m_game.p2HP.transform.rotation.eulerAngles.z, 1);
+		// A new room turns the icons back and they turn the same way after.
+		m_game.newRoom = true;
+		Game.Play("12");
+		Assert.Equal(0f, m_game.p1HP.transform.rotation.eulerAngles.z, 1);
+		Game.Play("B");
+		Game.Play("12");
+		Assert.Equal(90f, m_game.p1HP.transform.rotation.eulerAngles.z, 1);
 		Game.Play("B");
 		Game.Play("12");
 		Assert.Equal(0f, m_game.p1HP.transform.rotation.eulerAngles.z, 1);
