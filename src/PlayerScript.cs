@@ -151,7 +151,7 @@ public class PlayerScript : MonoBehaviour {
 			gameScriptComponent.buttonsPressed++;
 
 
-			switch((int)other.GetComponent<ButtonScript>().value)
+			switch(other.GetComponent<ButtonScript>().value)
 			{
 			case 1:
 				(FindObjectOfType(typeof(AudioManager)) as AudioManager).PlaySFX(SFX.BUTTON_1);
