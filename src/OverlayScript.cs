@@ -8,12 +8,12 @@ public class OverlayScript: MonoBehaviour {
 	//m_sr = reference to spriterenderer
 	private SpriteRenderer m_sr;
 	// Normally called from Door script, member is required to animate start door before black overlay
-	private StartDoorScript doorScriptComponent;
+	private StartDoorScript startDoorScriptComponent;
 	
 	// Use this for initialization
 	void Start () {
 
-		doorScriptComponent = GameObject.Find("StartDoor").GetComponent<StartDoorScript>();
+		startDoorScriptComponent = GameObject.Find("StartDoor").GetComponent<StartDoorScript>();
 	
 	}
 
@@ -60,7 +60,7 @@ public class OverlayScript: MonoBehaviour {
 				GameScript.inputAllowed = true;
 				color.a = 0f;
 				// Start the start door animation just after the black overlay has faded out and disable overlay
-				doorScriptComponent.startAnimate = true;
+				startDoorScriptComponent.startAnimate = true;
 				// Disable overlay after fade out
 				gameObject.SetActive(false);
 
